@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (int i = 0; i < System.Math.Round(seconds / frameTime); i++) { Step(); }
+            for (long frames = (long)System.Math.Round(seconds / frameTime); frames > 0; frames--) { Step(); }
         }
 
         /// <summary>
@@ -152,7 +152,8 @@ namespace UnityEngine
             List<BoxCollider2D> boxes = new List<BoxCollider2D>();
             foreach (GameObject go in scene)
             {
-                if (go.activeInHierarchy && go.GetComponent<BoxCollider2D>() != null) { boxes.Add(go.GetComponent<BoxCollider2D>()); }
+                BoxCollider2D box = go.GetComponent<BoxCollider2D>();
+                if (box != null && go.activeInHierarchy) { boxes.Add(box); }
             }
             HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < boxes.Count; i++)
