@@ -101,7 +101,7 @@ public class Game_Play : MonoBehaviour
     {
         speed = speed * Slowper;
         HP -= Damage;
-        speedDrop = speedDrop * Slowper * -1 * 2.5f;
+        speedDrop = Mathf.Abs(speedDrop) * Slowper * -1 * 2.5f;
     }
 
     public void getFuel(float Value)

@@ -3,6 +3,11 @@ using System.Globalization;
 
 namespace UnityEngine
 {
+    public static class Mathf
+    {
+        public static float Abs(float f) { return System.Math.Abs(f); }
+    }
+
     public struct Vector2
     {
         public float x, y;
