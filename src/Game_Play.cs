@@ -91,7 +91,7 @@ public class Game_Play : MonoBehaviour
         Destroy(text, 5);
 
         text.GetComponent<TextMesh>().text = point.ToString();
-        text.transform.GetChild(0).transform.gameObject.GetComponent<TextMesh>().text = point.ToString();
+        text.transform.GetChild(0).GetComponent<TextMesh>().text = point.ToString();
     }
     /// <summary>
     /// Slowper scales speed, and speedDrop is flipped negative: with Slowper 0.5 and speedDrop 1 it
@@ -300,7 +300,7 @@ public class Game_Play : MonoBehaviour
         // 20,000; only one marker is placed per call even if several thresholds were passed.
         if (point >= CheckPoint * CheckPointCount)
         {
-            GameObject trg2 = Instantiate(gp.prefabsOther[1], gp.prefabsOther[1].gameObject.transform.position, Quaternion.identity) as GameObject;
+            GameObject trg2 = Instantiate(gp.prefabsOther[1], gp.prefabsOther[1].transform.position, Quaternion.identity) as GameObject;
             trg2.GetComponent<OBS_>()._objtext.text = "#"+(CheckPoint * CheckPointCount).ToString("#,##0");
             CheckPointCount++;
         }

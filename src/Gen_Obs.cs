@@ -23,7 +23,7 @@ public class Gen_Obs : MonoBehaviour
                 // A tree is spawned with a 60% chance on every tick, independent of the lane item.
                 if (Random.Range(0, 100) < 60)
                 {
-                    GameObject gen = Instantiate(Game_Play.gp.prefabsTree[Random.Range(0, Game_Play.gp.prefabsTree.Length)], Tree_Post.position, Quaternion.identity) as GameObject;
+                    Instantiate(Game_Play.gp.prefabsTree[Random.Range(0, Game_Play.gp.prefabsTree.Length)], Tree_Post.position, Quaternion.identity);
                 }
 
                 // Faster speed shortens the gap: at speed 20 with genTime_perPlus 0.03 as_ is 0.6,

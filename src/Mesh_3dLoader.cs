@@ -41,8 +41,7 @@ public class Mesh_3dLoader : MonoBehaviour
 
     public static string GetName(int Index)
     {
-        string name = _Meshlist[Index].name;
-        return name;
+        return _Meshlist[Index].name;
     }
 
     public static GameObject CreModel(int _index, Transform _post, Material _matMaster)

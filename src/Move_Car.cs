@@ -203,8 +203,7 @@ public class Move_Car : MonoBehaviour
         // material is moved here.
         if (!Game_Play.gameplaying && !Game_Play.gp.dead)
         {
-            float value2f = 2f;
-            offset += Time.deltaTime * value2f;
+            offset += Time.deltaTime * 2f;
 
             if (offset >= 1f)
             {
