@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class Game_Play : MonoBehaviour
 {
     public GameObject prefabsText;
-    private float speedHpdis = 1.5f;
+    private float hpDrainSpeed = 1.5f;
     float timeDropHp;
     public static bool isPlay;
     public GameObject prefabsCoin;
@@ -127,21 +127,21 @@ public class Game_Play : MonoBehaviour
     {
         if (gameplaying)
         {
-            // Move_Car.RaodMat lowers the cap on the edge lanes: with Maxspeed 100 the cap is 40
-            // there and 100 in the middle, and speed snaps down to the cap at once when it is
+            // Move_Car.RoadSpeedFactor lowers the cap on the edge lanes: with Maxspeed 100 the cap
+            // is 40 there and 100 in the middle, and speed snaps down to the cap at once when it is
             // over.
-            if (speed < Maxspeed * Move_Car.RaodMat)
+            if (speed < Maxspeed * Move_Car.RoadSpeedFactor)
             {
                 speed += ForceSpeed * Time.deltaTime;
             }
             else
             {
-                speed = Maxspeed * Move_Car.RaodMat;
+                speed = Maxspeed * Move_Car.RoadSpeedFactor;
             }
 
             // HP only drains while the run is live, so pausing or the menu stops the fuel loss; a
             // run ends on the first frame HP is at or below 0.
-            if (HP > 0) { HP -= speedHpdis * Time.deltaTime; }
+            if (HP > 0) { HP -= hpDrainSpeed * Time.deltaTime; }
             else
             {
                 // Dead clears gameplaying at once inside Over_, so this branch runs only once per
@@ -187,7 +187,7 @@ public class Game_Play : MonoBehaviour
         // During the one-second window opened by setState, the tweened colours of the three helper
         // meshes are copied every frame into fog, camera background and light, since
         // iTween.ColorTo only tweens material colours.
-        if (setflog)
+        if (copyColors)
         {
             CC_fog = ColorObjFog.GetComponent<MeshRenderer>().material.color;
             RenderSettings.fogColor = CC_fog;
@@ -300,8 +300,8 @@ public class Game_Play : MonoBehaviour
         // 20,000; only one marker is placed per call even if several thresholds were passed.
         if (point >= CheckPoint * CheckPointCount)
         {
-            GameObject trg2 = Instantiate(gp.prefabsOther[1], gp.prefabsOther[1].transform.position, Quaternion.identity) as GameObject;
-            trg2.GetComponent<OBS_>()._objtext.text = "#"+(CheckPoint * CheckPointCount).ToString("#,##0");
+            GameObject marker = Instantiate(gp.prefabsOther[1], gp.prefabsOther[1].transform.position, Quaternion.identity) as GameObject;
+            marker.GetComponent<OBS_>()._objtext.text = "#"+(CheckPoint * CheckPointCount).ToString("#,##0");
             CheckPointCount++;
         }
     }
@@ -338,12 +338,12 @@ public class Game_Play : MonoBehaviour
 
  
 
-    bool setflog;
+    bool copyColors;
     IEnumerator setState()
     {
-        setflog = true;
+        copyColors = true;
         yield return new WaitForSeconds(1);
-        setflog = false;
+        copyColors = false;
     }
 
     public GameObject ColorObjFog;

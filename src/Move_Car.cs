@@ -12,9 +12,9 @@ public class Move_Car : MonoBehaviour
     public GameObject Wind_cg;
     public bool isDefCar;
 
-    Vector2 def = new Vector2(0, 1.5f);
+    Vector2 turboColliderCenter = new Vector2(0, 1.5f);
 
-    public static float RaodMat = 1;
+    public static float RoadSpeedFactor = 1;
 
     public void StartDef()
     {
@@ -31,13 +31,13 @@ public class Move_Car : MonoBehaviour
     /// </summary>
     IEnumerator DEF()
     {
-        AudioSource As_ = Sound_.sound.CreSoundClip(Sound_.sound._list._sound_Sfx_Turbo, false, 1f);
+        AudioSource turboSound = Sound_.sound.CreSoundClip(Sound_.sound._list._sound_Sfx_Turbo, false, 1f);
 
         Def.SetActive(true);
         isDefCar = true;
         Game_Play.gp.Item_DefActive = true;
-        float tempF = Game_Play.gp.ForceSpeed;
-        Game_Play.gp.ForceSpeed = tempF * 5;
+        float baseForce = Game_Play.gp.ForceSpeed;
+        Game_Play.gp.ForceSpeed = baseForce * 5;
         Game_Play.gp.Maxspeed = Game_Play.gp.Maxspeed * 2;
         yield return new WaitForSeconds(0.3f);
 
@@ -45,9 +45,9 @@ public class Move_Car : MonoBehaviour
 
         Game_Play.gp.genTime_perPlus = 0.025f;
         Wind_cg.SetActive(true);
-        // The collider is shifted by def, 1.5 units up, for the turbo and reset to zero
-        // afterwards.
-        gameObject.GetComponent<BoxCollider2D>().center = def;
+        // The collider is shifted by turboColliderCenter, 1.5 units up, for the turbo and reset to
+        // zero afterwards.
+        gameObject.GetComponent<BoxCollider2D>().center = turboColliderCenter;
         Image_cg.animation.Play("anim_Turbo_in");
         yield return new WaitForSeconds(0.5f);
         Image_cg.animation.Play("anim_Turbo_stay");
@@ -63,13 +63,13 @@ public class Move_Car : MonoBehaviour
         gameObject.GetComponent<BoxCollider2D>().center = Vector2.zero;
         Wind_cg.SetActive(false);
         Smoke.SetActive(true);
-        Game_Play.gp.ForceSpeed = tempF;
+        Game_Play.gp.ForceSpeed = baseForce;
         Game_Play.gp.genTime_perPlus = 0.0365f;
 
         // Obstacles are cleared for one second as the turbo ends, and isDefCar stays true one more
         // second so the car is not hit right away.
         StartCoroutine(UI.ClearObs());
-        Destroy(As_.gameObject);
+        Destroy(turboSound.gameObject);
         yield return new WaitForSeconds(1);
         isDefCar = false;
     }
@@ -94,14 +94,14 @@ public class Move_Car : MonoBehaviour
                 // side.
                 if (DirMove == Road.Length - 1)
                 {
-                    RaodMat = 0.4f;
+                    RoadSpeedFactor = 0.4f;
 
                     iTween.MoveTo(UI.camGroup, postMoveR, 0.5f);
                     SmokeSuper.SetActive(true);
                 }
                 else
                 {
-                    RaodMat = 1;
+                    RoadSpeedFactor = 1;
                     iTween.MoveTo(UI.camGroup, Vector3.zero, 0.5f);
                     SmokeSuper.SetActive(false);
                 }
@@ -130,14 +130,14 @@ public class Move_Car : MonoBehaviour
 
                 if (DirMove == 0)
                 {
-                    RaodMat = 0.4f;
+                    RoadSpeedFactor = 0.4f;
 
                     iTween.MoveTo(UI.camGroup, postMoveL, 0.5f);
                     SmokeSuper.SetActive(true);
                 }
                 else
                 {
-                    RaodMat = 1;
+                    RoadSpeedFactor = 1;
                     iTween.MoveTo(UI.camGroup, Vector3.zero, 0.5f);
                     SmokeSuper.SetActive(false);
                 }
@@ -165,7 +165,7 @@ public class Move_Car : MonoBehaviour
             Smoke.particleSystem.Play();
         }
 
-        RaodMat = 1;
+        RoadSpeedFactor = 1;
     }
 
     void Start()

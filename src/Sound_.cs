@@ -16,21 +16,21 @@ public class Sound_ : MonoBehaviour
 
     public void Play(AudioClip clip)
     {
-        AudioSource As_ = GetComponent<AudioSource>();
-        As_.clip = clip;
-        As_.loop = false;
-        As_.Play();
+        AudioSource source = GetComponent<AudioSource>();
+        source.clip = clip;
+        source.loop = false;
+        source.Play();
     }
 
     public AudioSource CreSoundClip(AudioClip clip, bool loop, float volume)
     {
         GameObject gen = new GameObject("Sound_" + clip.name);
-        AudioSource As_ = gen.AddComponent<AudioSource>();
-        As_.clip = clip;
-        As_.loop = loop;
-        As_.volume = volume;
-        As_.Play();
-        return As_;
+        AudioSource source = gen.AddComponent<AudioSource>();
+        source.clip = clip;
+        source.loop = loop;
+        source.volume = volume;
+        source.Play();
+        return source;
     }
 }
 
