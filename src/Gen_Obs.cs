@@ -26,31 +26,32 @@ public class Gen_Obs : MonoBehaviour
                     Instantiate(Game_Play.gp.prefabsTree[Random.Range(0, Game_Play.gp.prefabsTree.Length)], Tree_Post.position, Quaternion.identity);
                 }
 
-                // Faster speed shortens the gap: at speed 20 with genTime_perPlus 0.03 as_ is 0.6,
-                // so a 0.8 to 1.2 second gap becomes 0.2 to 0.6.
-                float as_ = Game_Play.gp.speed;
-                as_ *= Game_Play.gp.genTime_perPlus;
+                // Faster speed shortens the gap: at speed 20 with genTime_perPlus 0.03 gapCut is
+                // 0.6, so a 0.8 to 1.2 second gap becomes 0.2 to 0.6.
+                float gapCut = Game_Play.gp.speed;
+                gapCut *= Game_Play.gp.genTime_perPlus;
 
                 time_max = Random.Range(Game_Play.gp.genTimeRang_A, Game_Play.gp.genTimeRang_B);
-                time_max = time_max - as_;
+                time_max = time_max - gapCut;
 
-                // The chance of halving the gap grows with as_; with as_ below 1 it never happens.
-                if (Random.Range(0, Game_Play.gp.perChange_x2Obs) < (int)as_) { time_max = time_max / 2; }
+                // The chance of halving the gap grows with gapCut; with gapCut below 1 it never
+                // happens.
+                if (Random.Range(0, Game_Play.gp.perChange_x2Obs) < (int)gapCut) { time_max = time_max / 2; }
 
                 time_ = 0;
-                GameObject gen2;
+                GameObject prefab;
                 // The upper bound is exclusive, so only Roads[0] and Roads[1] are ever used.
-                int post = Random.Range(0, 2);
+                int lane = Random.Range(0, 2);
                 int type = 1;//Obs
 
-                gen2 = Game_Play.gp.prefabsOBS[Random.Range(0, Game_Play.gp.prefabsOBS.Length)];
+                prefab = Game_Play.gp.prefabsOBS[Random.Range(0, Game_Play.gp.prefabsOBS.Length)];
 
-                int peritem = Random.Range(0, 100);
+                int itemRoll = Random.Range(0, 100);
                 // One roll picks the item: below perChange_Def (when allowed) turbo, below
                 // perChange_Coin coin, else obstacle; turbo checks last so it wins over coin.
-                if (peritem < Game_Play.gp.perChange_Coin) { type = 0; gen2 = Game_Play.gp.prefabsCoin; }
+                if (itemRoll < Game_Play.gp.perChange_Coin) { type = 0; prefab = Game_Play.gp.prefabsCoin; }
 
-                if (Game_Play.gp._isCanGen_DefItem && peritem < Game_Play.gp.perChange_Def) { type = 2; gen2 = Game_Play.gp.prefabsOther[0]; }
+                if (Game_Play.gp._isCanGen_DefItem && itemRoll < Game_Play.gp.perChange_Def) { type = 2; prefab = Game_Play.gp.prefabsOther[0]; }
 
                 if (type == 2)
                 {
@@ -58,7 +59,7 @@ public class Gen_Obs : MonoBehaviour
                     if (Game_Play.gp.Item_DefActive)
                     {
                         type = 0;
-                        gen2 = Game_Play.gp.prefabsCoin;
+                        prefab = Game_Play.gp.prefabsCoin;
                     }
                     else
                     {
@@ -68,7 +69,7 @@ public class Gen_Obs : MonoBehaviour
                     }
                 }
 
-                GameObject obs = Instantiate(gen2, Roads[post].position, Quaternion.identity) as GameObject;
+                GameObject obs = Instantiate(prefab, Roads[lane].position, Quaternion.identity) as GameObject;
                 if (type == 0)//coin
                 {
                 }

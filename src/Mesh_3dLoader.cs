@@ -18,8 +18,8 @@ public class Mesh_3dLoader : MonoBehaviour
 
     public static int GetCount()
     {
-        Object[] MeshCount = Resources.LoadAll(path, typeof(Mesh));
-        return MeshCount.Length;
+        Object[] meshes = Resources.LoadAll(path, typeof(Mesh));
+        return meshes.Length;
     }
 
     /// <summary>
@@ -47,8 +47,8 @@ public class Mesh_3dLoader : MonoBehaviour
     public static GameObject CreModel(int _index, Transform _post, Material _matMaster)
     {
         GameObject gen = new GameObject("3dART");
-        MeshFilter meshFR = gen.AddComponent<MeshFilter>();
-        MeshRenderer Shaper = gen.AddComponent<MeshRenderer>();
+        MeshFilter meshFilter = gen.AddComponent<MeshFilter>();
+        MeshRenderer meshRenderer = gen.AddComponent<MeshRenderer>();
 
         if (_post != null) { gen.transform.parent = _post; }
         gen.transform.localScale = Vector3.one;
@@ -62,22 +62,22 @@ public class Mesh_3dLoader : MonoBehaviour
             loadcar();
         }
 
-        Mesh mesh1 = _Meshlist[_index];
+        Mesh mesh = _Meshlist[_index];
 
-        meshFR.mesh = mesh1;
+        meshFilter.mesh = mesh;
 
         // This is the shared material itself, so setting mainTexture changes every renderer using
         // MatMasterCar.
-        Material Mat1 = _matMaster;
-        Mat1.shader = _matMaster.shader;
+        Material material = _matMaster;
+        material.shader = _matMaster.shader;
 
         // Each car's texture must sit in the same Resources folder with the same name as its mesh;
         // if none is found the texture is null.
-        Texture tex1 = (Texture)Resources.Load(path + mesh1.name, typeof(Texture));
+        Texture texture = (Texture)Resources.Load(path + mesh.name, typeof(Texture));
 
-        gen.name = mesh1.name;
-        Shaper.material = Mat1;
-        Shaper.material.mainTexture = tex1;
+        gen.name = mesh.name;
+        meshRenderer.material = material;
+        meshRenderer.material.mainTexture = texture;
 
         return gen;
     }
